@@ -223,8 +223,8 @@ public class Controlador : MonoBehaviour
         // Reproducir Anuncio
         StartCoroutine(anunciosScript.ShowAd());
         //Reproducir sonido resetear//
-        sonidosScript.audioClip.clip = sonidosScript.clip_return;
-        sonidosScript.audioClip.Play();
+        sonidosScript.audioSource.clip = sonidosScript.clip_return;
+        sonidosScript.audioSource.Play();
 
         Destroy(level);
         // ResetNivel sets l to 0 before Inicio, but Inicio still finds the "level" key (now 0) and

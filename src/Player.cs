@@ -40,8 +40,8 @@ public class Player : MonoBehaviour
             // Reproducir Anuncio al perder
             StartCoroutine(anunciosScript.ShowAd());
             //Reproducir sonido//
-            sonidosScript.audioClip.clip = sonidosScript.clip_choca;
-            sonidosScript.audioClip.Play();
+            sonidosScript.audioSource.clip = sonidosScript.clip_choca;
+            sonidosScript.audioSource.Play();
 
             movimientoEscenarioScript.PosicionInicio();
             movimientoEscenarioScript.estadoJuego = false;
@@ -58,8 +58,8 @@ public class Player : MonoBehaviour
         if(collision.gameObject.tag == "SonidoMeta")
         {
             //Reproducir sonido//
-            sonidosScript.audioClip.clip = sonidosScript.clip_meta;
-            sonidosScript.audioClip.Play();
+            sonidosScript.audioSource.clip = sonidosScript.clip_meta;
+            sonidosScript.audioSource.Play();
         }
     }
 }

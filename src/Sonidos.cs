@@ -10,11 +10,11 @@ public class Sonidos : MonoBehaviour
     public AudioClip clip_meta;
     public AudioClip clip_newRecord;
     public AudioClip clip_return;
-    public AudioSource audioClip;
+    public AudioSource audioSource;
 
     private void Awake()
     {
         // Awake overwrites any Inspector value with this object's own AudioSource.
-        audioClip = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
 }

@@ -110,8 +110,8 @@ public class Tiempos : MonoBehaviour
             //// SI EL NUEVO TIEMPO ES MAS RAPIDO////
             else if (PlayerPrefs.GetInt("tiempoRecord") > segundos)
             {
-                sonidosScript.audioClip.clip = sonidosScript.clip_newRecord;
-                sonidosScript.audioClip.Play();
+                sonidosScript.audioSource.clip = sonidosScript.clip_newRecord;
+                sonidosScript.audioSource.Play();
 
 
                 textoTiempoRecord.text = "RECORD: " + "\n" + "" + segundos + " SECONDS";
