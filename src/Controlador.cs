@@ -157,7 +157,7 @@ public class Controlador : MonoBehaviour
         if (l != 6)
         {
             
-            level = Instantiate(Level[l], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.Euler(0f, 0f, 0f), movimientoEscenarioScript.transform);
+            level = Instantiate(Level[l], Vector3.zero, Quaternion.identity, movimientoEscenarioScript.transform);
             // Places the level 500 units below the scene origin, under the player at the start of
             // the run.
             level.transform.localPosition = new Vector3(0f, -500f, 0f);

@@ -14,7 +14,7 @@ public class MovimientoEscenario : MonoBehaviour
     public Vector3 start;
     public Vector3 end;
     public float t;
-    public Vector3 posicionInicio = new Vector3(0f, 0f, 0f);
+    public Vector3 posicionInicio = Vector3.zero;
     public bool estadoJuego;
 
     public GameObject boton_Reset;

@@ -27,7 +27,7 @@ public class Player : MonoBehaviour
             movimientoEscenarioScript.estadoJuego = false;
 
 
-            transform.localPosition = new Vector3(0f, 0f, 0f);
+            transform.localPosition = Vector3.zero;
             // guardar el nivel por si quieres salir//
             controladorScript.GuardarNivel();
 
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour
             movimientoEscenarioScript.PosicionInicio();
             movimientoEscenarioScript.estadoJuego = false;
             vibrarEscenarioScript.Vibrar_Escenario();
-            transform.localPosition = new Vector3(0f, 0f, 0f);
+            transform.localPosition = Vector3.zero;
             textosScript.MostrarTexto();
             // Crashes keep the accumulated play time instead of resetting it.
             tiemposScript.GuardarTiempo();

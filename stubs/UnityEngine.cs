@@ -310,12 +310,16 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+
         public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
     }
 
     public struct Quaternion
     {
         public Vector3 eulerAngles;
+
+        public static Quaternion identity => Euler(0f, 0f, 0f);
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
     }
