@@ -100,7 +100,7 @@ public class Controlador : MonoBehaviour
         }
         else
         {
-            textosScript.MenorTiempoJuego.gameObject.SetActive(false);
+            textosScript.MenorTiempoJuego.SetActive(false);
             Debug.Log("no hay tiempo guardado");
         }
 
@@ -128,10 +128,10 @@ public class Controlador : MonoBehaviour
         objetos.color = colores_objetos[l];
         textosScript.gameObject.SetActive(false);
         playerScript.gameObject.SetActive(false);
-        tiemposScript.tiempo.gameObject.SetActive(false);
-        tiemposScript.tiempoFinal.gameObject.SetActive(false);
+        tiemposScript.tiempo.SetActive(false);
+        tiemposScript.tiempoFinal.SetActive(false);
         movimientoEscenarioScript.boton_Reset.SetActive(false);
-        volver_atras.gameObject.SetActive(false);
+        volver_atras.SetActive(false);
     }
 
 
@@ -165,16 +165,16 @@ public class Controlador : MonoBehaviour
             objetos.color = colores_objetos[l];
             textosScript.gameObject.SetActive(true);
             playerScript.gameObject.SetActive(true);
-            tiemposScript.tiempo.gameObject.SetActive(true);
-            textosScript.MenorTiempoJuego.gameObject.SetActive(true);
+            tiemposScript.tiempo.SetActive(true);
+            textosScript.MenorTiempoJuego.SetActive(true);
 
             
 
             movimientoEscenarioScript.boton_Reset.SetActive(true);
-            volver_atras.gameObject.SetActive(false);
+            volver_atras.SetActive(false);
             textosScript.textoLevel_1.text = "LEVEL " + l;
             textosScript.MostrarTexto();
-            tiemposScript.tiempoFinal.gameObject.SetActive(false);
+            tiemposScript.tiempoFinal.SetActive(false);
 
 
 
@@ -184,11 +184,11 @@ public class Controlador : MonoBehaviour
             if (PlayerPrefs.HasKey("tiempoRecord"))
             {
                 textosScript.textoMenorTiempoEnJuego.text = "RECORD: " + PlayerPrefs.GetInt("tiempoRecord").ToString() + " SECONDS";
-                textosScript.MenorTiempoJuego.gameObject.SetActive(true); 
+                textosScript.MenorTiempoJuego.SetActive(true); 
             }
             else
             {
-                textosScript.MenorTiempoJuego.gameObject.SetActive(false);
+                textosScript.MenorTiempoJuego.SetActive(false);
             }
 
 
@@ -202,11 +202,11 @@ public class Controlador : MonoBehaviour
             objetos.color = colores_objetos[l];
             textosScript.gameObject.SetActive(false);
             playerScript.gameObject.SetActive(false);
-            tiemposScript.tiempo.gameObject.SetActive(false);
-            tiemposScript.tiempoFinal.gameObject.SetActive(true);
+            tiemposScript.tiempo.SetActive(false);
+            tiemposScript.tiempoFinal.SetActive(true);
             movimientoEscenarioScript.boton_Reset.SetActive(false);
-            volver_atras.gameObject.SetActive(true);
-            textosScript.MenorTiempoJuego.gameObject.SetActive(false);
+            volver_atras.SetActive(true);
+            textosScript.MenorTiempoJuego.SetActive(false);
             tiemposScript.TiempoFinal();
             tiemposScript.TiempoRecord();
             juego_completado = true;
@@ -234,7 +234,7 @@ public class Controlador : MonoBehaviour
         movimientoEscenarioScript.PosicionInicio();
         movimientoEscenarioScript.estadoJuego = false;
         juego_completado = false;
-        textosScript.NuevoRecord.gameObject.SetActive(false);
+        textosScript.NuevoRecord.SetActive(false);
         Inicio();
         Debug.Log("Reset e inicio");
     }

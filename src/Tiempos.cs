@@ -89,7 +89,7 @@ public class Tiempos : MonoBehaviour
             PlayerPrefs.SetInt("tiempoRecord", segundos);
             Debug.Log("primer tiempo guardado");
 
-            textosScript.MenorTiempoJuego.gameObject.SetActive(false);
+            textosScript.MenorTiempoJuego.SetActive(false);
         }
         //// SI EXISTE///
         else
@@ -105,7 +105,7 @@ public class Tiempos : MonoBehaviour
                 textoTiempoRecord.text = "RECORD: " + "\n" + "" + PlayerPrefs.GetInt("tiempoRecord") + " SECONDS";
                 Debug.Log("record no superado");
                 textosScript.textoMenorTiempoEnJuego.text = "RECORD: " + PlayerPrefs.GetInt("tiempoRecord").ToString() + " SECONDS";
-                textosScript.MenorTiempoJuego.gameObject.SetActive(true);
+                textosScript.MenorTiempoJuego.SetActive(true);
             }
             //// SI EL NUEVO TIEMPO ES MAS RAPIDO////
             else if (PlayerPrefs.GetInt("tiempoRecord") > segundos)
@@ -116,11 +116,11 @@ public class Tiempos : MonoBehaviour
 
                 textoTiempoRecord.text = "RECORD: " + "\n" + "" + segundos + " SECONDS";
                 PlayerPrefs.SetInt("tiempoRecord", segundos);
-                textosScript.NuevoRecord.gameObject.SetActive(true);
+                textosScript.NuevoRecord.SetActive(true);
                 Debug.Log("superado record");
 
                 textosScript.textoMenorTiempoEnJuego.text = "RECORD: " + segundos + " SECONDS";
-                textosScript.MenorTiempoJuego.gameObject.SetActive(true);
+                textosScript.MenorTiempoJuego.SetActive(true);
             }
         }
         
